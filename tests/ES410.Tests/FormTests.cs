@@ -12,7 +12,7 @@ namespace ES410.Tests
 {
     public class FormTests : IDisposable
     {
-        private readonly List<Form> _forms = new List<Form>();
+        private readonly List<frmES410> _forms = new List<frmES410>();
         private readonly List<Device> _devices = new List<Device>();
 
         public FormTests()
