@@ -38,7 +38,7 @@ namespace System.IO.Ports
         [DllImport( "libc", SetLastError = true )]
         private static extern IntPtr write( int fd, byte[] buf, IntPtr count );
 
-        private int _fd = -1;
+        private volatile int _fd = -1;
         private Thread _reader;
         private readonly Queue<byte> _received = new Queue<byte>();
 
@@ -76,7 +76,7 @@ namespace System.IO.Ports
         {
             int fd = _fd;
             _fd = -1;
-            if( _reader != null && _reader != Thread.CurrentThread )
+            if( _reader != null )
                 _reader.Join();
             _reader = null;
             if( fd >= 0 )
