@@ -32,7 +32,7 @@ namespace System.IO.Ports
         [DllImport( "libc", SetLastError = true )]
         private static extern int tcflush( int fd, int queue );
         [DllImport( "libc", SetLastError = true )]
-        private static extern int poll( ref PollFd fds, uint nfds, int timeout );
+        private static extern int poll( ref PollFd fds, UIntPtr nfds, int timeout );
         [DllImport( "libc", SetLastError = true )]
         private static extern IntPtr read( int fd, byte[] buf, IntPtr count );
         [DllImport( "libc", SetLastError = true )]
@@ -91,7 +91,7 @@ namespace System.IO.Ports
             PollFd p = new PollFd { fd = fd, events = POLLIN };
             while( _fd == fd )
             {
-                if( poll( ref p, 1, 100 ) <= 0 )
+                if( poll( ref p, (UIntPtr)1, 100 ) <= 0 )
                     continue;
                 int n = (int)read( fd, buf, (IntPtr)buf.Length );
                 if( n <= 0 )

@@ -37,6 +37,7 @@ namespace ES410.Tests
             if( _process.HasExited )
                 return;
             Signal( "TERM" );
+            Signal( "CONT" );
             _process.WaitForExit();
         }
 

@@ -59,17 +59,16 @@ namespace ES410.Tests
         private static void WaitFor( Func<bool> done )
         {
             for( int i = 0; i < 200 && !done(); i++ )
-            {
-                Application.DoEvents();
                 Thread.Sleep( 50 );
-            }
             Assert.True( done() );
         }
 
+        // The form updates its controls from the serial line's thread, as on Windows; under Mono
+        // that must not meet the test's own work on them, so the device is paused around it.
         private frmES410 Connect( Device d )
         {
             frmES410 f = NewForm();
-            d.Signal( "STOP" );     // no data until the status is read
+            d.Signal( "STOP" );
             Find<ComboBox>( f, "cmbSerialPorts" ).SelectedItem = d.Link;
             Assert.Equal( "Connecting to device...", Status( f ) );
             d.Signal( "CONT" );
@@ -110,8 +109,10 @@ namespace ES410.Tests
             Assert.InRange( ( DateTime.UtcNow - shown ).TotalSeconds, -1, 3 );
             f.CloseSerialPort();
 
+            d.Signal( "STOP" );
             frmES410 again = NewForm();
             Assert.Equal( d.Link, Find<ComboBox>( again, "cmbSerialPorts" ).SelectedItem );
+            d.Signal( "CONT" );
             WaitFor( () => Status( again ) == "Connected to device" );
         }
 
@@ -122,6 +123,7 @@ namespace ES410.Tests
             Device gone = StartDevice();
             frmES410 f = Connect( good );
             WaitFor( () => Find<Label>( f, "lblClockTime" ).Text != "" );
+            good.Signal( "STOP" );
             gone.Stop();
 
             Find<ComboBox>( f, "cmbSerialPorts" ).SelectedItem = gone.Link;
@@ -135,6 +137,7 @@ namespace ES410.Tests
         {
             Device d = StartDevice();
             frmES410 f = Connect( d );
+            d.Signal( "STOP" );
             Find<ComboBox>( f, "cmbTimeZone" ).SelectedIndex = 14;     // -5
             Find<ComboBox>( f, "cmbTimeMode" ).SelectedIndex = 1;
             Find<TextBox>( f, "txtMillisecondOffset" ).Text = "500";
@@ -142,6 +145,7 @@ namespace ES410.Tests
             Find<DateTimePicker>( f, "dtpDate" ).Value = new DateTime( 2030, 7, 4 );
             Find<DateTimePicker>( f, "dtpTime" ).Value = new DateTime( 2030, 7, 4, 13, 14, 15 );
             Find<Button>( f, "btnSet" ).PerformClick();
+            d.Signal( "CONT" );
 
             Assert.Equal( "Sent", Status( f ) );
             Assert.Equal( "400", Find<TextBox>( f, "txtMillisecondOffset" ).Text );
@@ -160,9 +164,11 @@ namespace ES410.Tests
                 "Gc ok: data 1" }, d.Lines.Skip( 1 ) );
             WaitFor( () => Find<Label>( f, "lblClockTime" ).Text.StartsWith( "07-04-2030  13:14:" ) );
 
+            d.Signal( "STOP" );
             Find<ComboBox>( f, "cmbTimeZone" ).SelectedIndex = 35;     // +5.5
             Find<TextBox>( f, "txtMillisecondOffset" ).Text = "-100";
             Find<Button>( f, "btnSet" ).PerformClick();
+            d.Signal( "CONT" );
             WaitFor( () => d.Lines.Count == 19 );
             Assert.Equal( "Ay ok: offset 100000000 ns", d.Lines[ 14 ] );
             Assert.EndsWith( "zone sign 0 hours 5 minutes 30", d.Lines[ 16 ] );
@@ -173,6 +179,7 @@ namespace ES410.Tests
         {
             Device d = StartDevice();
             frmES410 f = Connect( d );
+            d.Signal( "STOP" );
             TextBox offset = Find<TextBox>( f, "txtMillisecondOffset" );
             TextBox cable = Find<TextBox>( f, "txtCableLength" );
 
@@ -186,6 +193,7 @@ namespace ES410.Tests
             Assert.Equal( "Invalid Cable Length", Status( f ) );
             Assert.Equal( "15", cable.Text );
 
+            d.Signal( "CONT" );
             Thread.Sleep( 500 );
             Assert.Single( d.Lines );
         }
