@@ -40,11 +40,11 @@ def main():
     print("ES-410 stand-in on %s" % link, flush=True)
     try:
         while True:
-            now = clock + datetime.timedelta(seconds=int(time.monotonic() - started))
-            if int(time.monotonic() - started) >= sent:
-                line = now.strftime("%m-%d-%y  ") + now.strftime("%j:%H:%M:%S") + "\r\n"
-                os.write(master, line.encode("ascii"))
-                sent = int(time.monotonic() - started) + 1
+            elapsed = int(time.monotonic() - started)
+            if elapsed >= sent:
+                now = clock + datetime.timedelta(seconds=elapsed)
+                os.write(master, now.strftime("%m-%d-%y  %j:%H:%M:%S\r\n").encode("ascii"))
+                sent = elapsed + 1
             if select.select([master], [], [], 0.1)[0]:
                 received += os.read(master, 256)
             while True:
