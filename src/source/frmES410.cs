@@ -41,7 +41,7 @@ namespace ES410
                     if( cmbSerialPorts.Items[x].ToString() == LastComportName )
                     {
                         cmbSerialPorts.SelectedIndex = x;
-                        bool r = OpenPort( LastComportName );
+                        OpenPort( LastComportName );
                         break;
                     }
                 }
@@ -166,7 +166,7 @@ namespace ES410
             }
 
             int count = SerPort.Read( InBuf, 0, numBytesToRead );
-            bool bOk = ProcessSerialBytes( InBuf, count );
+            ProcessSerialBytes( InBuf, count );
         }
 
         private bool ProcessSerialBytes( byte[] Buf, int NumBytes )
