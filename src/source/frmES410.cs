@@ -459,7 +459,7 @@ namespace ES410
             b[1] = System.Convert.ToByte( '@' );
             b[2] = System.Convert.ToByte( 'C' );
             b[3] = System.Convert.ToByte( 'g' );
-            b[4] = (byte)1;
+            b[4] = 1;
             SendCommand( b );
 
             b = new byte[ 5 ];
@@ -503,7 +503,7 @@ namespace ES410
 
             // 1st timezone choice is 0 = -12 hrs
             // Each subsequent timezone choice is +30 mins           
-            float TimeOffset = ( (float)cmbTimeZone.SelectedIndex - 24f ) / 2f;
+            float TimeOffset = ( cmbTimeZone.SelectedIndex - 24f ) / 2f;
             byte TimeOffsetSign = ( ( TimeOffset > 0 ) ? (byte)0 : (byte)255 );
 
             byte TimeOffsetHours = (byte)Math.Abs( TimeOffset );
@@ -531,7 +531,7 @@ namespace ES410
             b[1] = System.Convert.ToByte( '@' );
             b[2] = System.Convert.ToByte( 'H' );
             b[3] = System.Convert.ToByte( 'a' );
-            b[4] = (byte)1;
+            b[4] = 1;
             SendCommand( b );
 
             b = new byte[ 5 ];
@@ -539,7 +539,7 @@ namespace ES410
             b[1] = System.Convert.ToByte( '@' );
             b[2] = System.Convert.ToByte( 'G' );
             b[3] = System.Convert.ToByte( 'c' );
-            b[4] = (byte)1;
+            b[4] = 1;
             SendCommand( b );            
         }
         
