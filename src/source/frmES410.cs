@@ -545,16 +545,16 @@ namespace ES410
         
         private void SendCommand( byte[] c )
         {
-            byte c2 = 0;
+            byte checksum = 0;
             byte[] buf = new byte[ c.Length + 3 ];
             Array.Copy( c, 0, buf, 0, c.Length );
 
             for( int i = 0; i < c.Length; i++ )
             {   // XOR all bytes together
-                c2 ^= c[ i ];
+                checksum ^= c[ i ];
             }
 
-            buf[ buf.Length - 3 ] = c2;
+            buf[ buf.Length - 3 ] = checksum;
             buf[ buf.Length - 2 ] = 13;
             buf[ buf.Length - 1 ] = 10;
 
